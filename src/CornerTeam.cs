@@ -10,5 +10,6 @@ public enum CornerTeam
     Player1,
     Player2,
     Player3,
-    Player4
+    Player4,
+    Off = None
 }

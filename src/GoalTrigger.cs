@@ -7,6 +7,11 @@ using System.Collections.Generic;
 /// </summary>
 public class GoalTrigger : MonoBehaviour
 {
+	public static class GoalTeams
+	{
+		public const CornerTeam BOTH = CornerTeam.None;
+	}
+
 	private SquidFlick squidFlick;
 
 	public GameObject scoreObject;
