@@ -16,12 +16,21 @@ public enum AchievementType
 }
 
 /// <summary>
-/// Achievement unlocks go only to OpenFeint, which returns false on any other platform.
+/// Sends achievement unlocks to the service picked for this build.
 /// </summary>
 public static class Achievements
 {
     public static bool UnlockAchievement(AchievementType type)
     {
-        return OpenFeintAchievements.UnlockAchievement(type);
+        // Any platform other than these two returns false.
+        switch(PlatformInfo.GetPlatformType())
+        {
+            case PlatformType.OpenFeint:
+                return OpenFeintAchievements.UnlockAchievement(type);
+            case PlatformType.Kongregate:
+                return KongregateStats.UnlockAchievement(type);
+        }
+
+        return false;
     }
 }

@@ -171,16 +171,15 @@ public class BallInfo : MonoBehaviour
 
     /// <summary>
     /// Coroutine behind every delayed removal; the destroying flag makes the first run to reach the
-    /// shrink step the only one that plays it and calls Destroy. Other runs end at a later check,
-    /// so repeated calls from Update and SetInArea do no harm.
+    /// shrink step the only one that plays it and calls Destroy. Other runs end at the destroying
+    /// checks, so repeated calls from Update and SetInArea do no harm.
     /// </summary>
     IEnumerator DestroyAfterSeconds(int time)
     {
-        // A yield here only delays one frame; the later destroying checks are what stop a second
-        // removal from proceeding.
+        // A run started while a removal is under way ends here.
         if (destroying)
         {
-            yield return 0;
+            yield break;
         }
 
         const float animTime = 0.1f;
@@ -195,7 +194,7 @@ public class BallInfo : MonoBehaviour
 
         if (destroying)
         {
-            yield return 0;
+            yield break;
         }
 
         // Set before the animation starts so LateUpdate stops copying the ball's scale onto the
@@ -226,11 +225,6 @@ public class BallInfo : MonoBehaviour
             }
 
             yield return new WaitForSeconds(animTime);
-        }
-
-        if (destroying)
-        {
-            yield return 0;
         }
 
         Destroy(gameObject);

@@ -43,6 +43,7 @@ public class SphereTrigger : MonoBehaviour {
 		if(bi == null) {
 			return;
 		}
+		bi.ActivateAbility();
 	}
 	
 	void OnTriggerExit(Collider other) {

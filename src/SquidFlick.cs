@@ -200,9 +200,7 @@ public class SquidFlick : MonoBehaviour
         spawnEvery = GetSpawnEvery(cornerCount);
         for (int i = 0; i < 4; i++)
         {
-            // Stops at the first empty corner rather than skipping it, so corners after an Off
-            // corner never get the spawn interval. Keep this in mind when reordering corners.
-            if (corners[i] == null) { return; }
+            if (corners[i] == null) { continue; }
             corners[i].ballCreator.SetSpawnEvery(spawnEvery);
         }
     }

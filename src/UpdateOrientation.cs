@@ -4,7 +4,9 @@ public class UpdateOrientation : MonoBehaviour
 {
 	private DeviceOrientation previousOrientation = DeviceOrientation.Unknown;
 	
-	void Update () {}
+	void Update () {
+		FixOrientation();
+	}
 		
 	void FixOrientation()
 	{

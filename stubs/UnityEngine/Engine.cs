@@ -117,6 +117,7 @@ namespace UnityEngine
             Report("LoadLevel " + name);
             scenes[name]();
             AwakeNew();
+            RunDestroys();
         }
 
         internal static void RequestLoad(string name) { levelToLoad = name; }
