@@ -234,7 +234,7 @@ namespace UnityEngine
             {
                 Exception inner = e.InnerException ?? e;
                 Errors.Add(inner);
-                Report("Exception in " + b.GetType().Name + "." + name + ": " + inner.GetType().Name + ": " + inner.Message + inner.StackTrace);
+                Report("Exception in " + b.GetType().Name + "." + name + ": " + inner.GetType().Name + ": " + inner.Message);
             }
             return true;
         }
