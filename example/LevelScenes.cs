@@ -381,14 +381,14 @@ public static class LevelScenes
             }
             else
             {
-                spots.Add(launch * 0.45f);
-                spots.Add(new Vector3(launch.x * 0.2f, 0, launch.z * 0.7f));
-                if (mode == GameMode.Puzzle) { spots.Add(new Vector3(launch.x * 0.7f, 0, launch.z * 0.2f)); }
+                spots.Add(launch * 0.28f);
+                spots.Add(new Vector3(launch.x * 0.15f, 0, launch.z * 0.75f));
+                if (mode == GameMode.Puzzle) { spots.Add(new Vector3(launch.x * 0.5f, 0, launch.z * -0.3f)); }
             }
             bool sharedTeamMade = mode == GameMode.Soccer && (corner == 1 || corner == 3);
             for (int index = 0; index < spots.Count; index++)
             {
-                if (!sharedTeamMade) { Goal(spots[index].x, spots[index].z, teams[corner], index, index == 0, 45); }
+                if (!sharedTeamMade) { Goal(spots[index].x, spots[index].z, teams[corner], index, index == 0, 35); }
                 Hint(spots[index], CornerPositions[corner], index);
             }
         }
@@ -412,7 +412,12 @@ public static class LevelScenes
                 Crate(-150, 120);
                 break;
             case 4:
-                Switch(-170, -105);
+                GameObject doorObject = Obj("Door", 0, 160);
+                Obj("DoorPanel", 0, 0, doorObject.transform).Art("Door").Anim("Open");
+                Switch("Switch", -170, -105, doorObject.Add<Door>());
+                GameObject spinnerObject = Obj("Spinner", 160, 0).Art("Spinner").Box(200, 20, true);
+                spinnerObject.Add<HingeJoint>().motor = new JointMotor { force = 100, targetVelocity = 90 };
+                Switch("SpinnerSwitch", 190, -117, spinnerObject.Add<Spinner>());
                 break;
             case 5:
             case 202:
@@ -475,19 +480,14 @@ public static class LevelScenes
         destructable.DestroyedParticleEmitter = pieces;
     }
 
-    private static void Switch(float x, float z)
+    /// <summary>A switch with one target: a switch flips once per target, so one target is what toggles.</summary>
+    private static void Switch(string name, float x, float z, ObjectAbilityBase target)
     {
-        GameObject doorObject = Obj("Door", 0, 160);
-        Obj("DoorPanel", 0, 0, doorObject.transform).Art("Door").Anim("Open");
-        Door door = doorObject.Add<Door>();
-        GameObject spinnerObject = Obj("Spinner", 160, 0).Art("Spinner").Box(200, 20, true);
-        spinnerObject.Add<HingeJoint>().motor = new JointMotor { force = 100, targetVelocity = 90 };
-        Spinner spinner = spinnerObject.Add<Spinner>();
-        Switch button = Obj("Switch", x, z).Art("SwitchOn").Box(60, 60).Add<Switch>();
+        Switch button = Obj(name, x, z).Art("SwitchOn").Box(60, 60).Add<Switch>();
         button.TurnedOn = true;
         button.timeBetweenSwitches = 1;
-        button.ActivatedObjects = new List<ObjectAbilityBase> { door, spinner };
-        button.Cables = new List<GameObject> { Obj("Cable", x / 2, z / 2).Art("Cable").Anim("Pulse") };
+        button.ActivatedObjects = new List<ObjectAbilityBase> { target };
+        button.Cables = new List<GameObject> { Obj(name + "Cable", x / 2, z / 2).Art("Cable").Anim("Pulse") };
         button.onMaterial = Mat("SwitchOn");
         button.offMaterial = Mat("SwitchOff");
     }

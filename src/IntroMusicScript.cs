@@ -46,7 +46,8 @@ public class IntroMusicScript : MonoBehaviour
 		string sceneName = Application.loadedLevelName;
 
 		// Every scene not on this list counts as a level and starts the fade.
-		if (sceneName != "ClassicMenu" &&
+		if (sceneName != "SplashScreen" &&
+            sceneName != "ClassicMenu" &&
             sceneName != "MainMenu" &&
             sceneName != "SoccerMenu" &&
             sceneName != "PuzzleMenu" &&

@@ -251,6 +251,8 @@ public class SquidFlick : MonoBehaviour
             PlayerPositions.SetupPlayerPositions();
         }
         firstUpdate = false;
+        // Decided first, so a single leader at time up wins without a frame of sudden death.
+        UpdateTeamWins();
         CheckForSuddenDeath();
         // Cleared each frame so PlayClip plays a given clip at most once per frame, however many
         // callers ask for it.
@@ -258,7 +260,6 @@ public class SquidFlick : MonoBehaviour
         // Once a winner exists, scoring, ball cleanup and the intro countdown all stop;
         // winningTeam is never reset here, so only a level reload starts a fresh match.
         if (winningTeam != -1) { return; }
-        UpdateTeamWins();
         RemoveDead();
         // The countdown set in BeginIntroSequence ends here. Clearing callStartGameTime first
         // makes this block run only once, and also makes IntroSequenceTime return empty.

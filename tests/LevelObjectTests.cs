@@ -1,0 +1,216 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Level objects (job 20) and effects (job 21), reached by flicks in the levels that hold them.</summary>
+public class LevelObjectTests : GameTest
+{
+    /// <summary>Flicks the corner's creature at a world point the way FlickAtMiddle flicks at the centre.</summary>
+    private static GameObject FlickAt(int corner, float x, float z)
+    {
+        GameObject creature = Squid.Corners[corner].ballCreator.currentObject;
+        Vector3 from = LevelScenes.LaunchCentre(corner);
+        Vector3 dir = (new Vector3(x, 0, z) - from).normalized;
+        string[] steps = { "press", "drag", "drag", "drag", "release" };
+        float[] along = { 0, 25, 55, 150, 150 };
+        for (int i = 0; i < 5; i++)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(from + dir * along[i]);
+            Game.Run(steps[i] + " " + Math.Round(p.x) + " " + Math.Round(p.y));
+        }
+        return creature;
+    }
+
+    /// <summary>Steps frames until done holds, for at most that many seconds.</summary>
+    private static bool Until(Func<bool> done, float seconds = 2)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++) { Engine.Step(); }
+        return done();
+    }
+
+    private static double Heading(GameObject c) { return Math.Atan2(c.rigidbody.velocity.z, c.rigidbody.velocity.x) * 180 / Math.PI; }
+
+    private static ParticleEmitter Emitter(string name) { return FindAll<ParticleEmitter>().Find(e => e.name == name); }
+
+    [Fact]
+    public void Classic2AttractorPullsAndKillsAndBouncersPushAndSquish()
+    {
+        StartMatch("SimonLevel2", 0);
+        Vector3 attractor = Find<Attractor>().transform.position;
+        GameObject c = FlickAt(0, 0, 0);
+        Assert.True(Until(() => c == null || c.animation.isPlaying) && c != null, "reached the goal");
+        Assert.True((c.transform.position - attractor).magnitude < 30);
+        Play("wait 1");
+        Assert.True(c == null);
+        Assert.Equal("0", Squid.Corners[0].scoreScript.GetComponent<TextMesh>().text);
+
+        Play("wait 3.5");
+        c = FlickAt(0, 256, -84); // passes 75 below the attractor's centre
+        double before = Heading(c);
+        Play("wait 0.5");
+        Assert.True(Heading(c) - before > 1, "not pulled: " + (Heading(c) - before));
+
+        Play("wait 4");
+        c = FlickAt(0, -200, 20);
+        float speed = 0, drop = 0, least = 100;
+        Until(() =>
+        {
+            float now = c.rigidbody.velocity.magnitude;
+            drop = Math.Max(drop, speed - now);
+            speed = now;
+            least = Math.Min(least, c.transform.localScale.y);
+            return least < 70;
+        }, 1);
+        Assert.True(drop > 100, "not pushed: " + drop);
+        Assert.True(least < 70);
+        Assert.True(Heard("AudioBouncer"));
+
+        StartMatch("SimonLevel2", 3);
+        Transform squish = FindAll<Bouncer>().Find(b => b.Squish).transform;
+        FlickAt(3, 200, -20);
+        Assert.True(Until(() => Math.Min(squish.localScale.x, Math.Min(squish.localScale.y, squish.localScale.z)) < 0.9f));
+        Assert.True(Until(() => squish.localScale == Vector3.one, 0.5f));
+    }
+
+    [Fact]
+    public void Classic3CrateWearsDownAndBreaksAndTheDestroyerLeavesDebris()
+    {
+        StartMatch("SimonLevel3", 1);
+        Destructable crate = Find<Destructable>();
+        FlickAt(1, 0, 0);
+        Assert.True(Until(() => crate.Health < 1500));
+        Assert.True(crate != null && crate.renderer.material.color.g < 1);
+        for (int i = 0; i < 3 && crate != null; i++) { Play("wait 4"); FlickAt(1, 0, 0); Until(() => crate == null); }
+        Assert.True(crate == null);
+        Assert.NotNull(Emitter("CratePieces"));
+
+        StartMatch("SimonLevel3", 3);
+        GameObject c = FlickAt(3, 0, 0);
+        Vector3 last = Vector3.zero;
+        Assert.True(Until(() => { if (c != null) { last = c.rigidbody.velocity; } return c == null; }));
+        Rigidbody debris = FindAll<Rigidbody>().Find(r => r.name == "Debris");
+        Assert.True(Vector3.Angle(debris.velocity, last) < 2);
+        Assert.InRange(debris.velocity.magnitude / last.magnitude, 0.18f, 0.21f);
+        Assert.True(Heard("AudioDestroyed"));
+        Play("wait 0.6");
+        Assert.True(debris == null);
+    }
+
+    [Fact]
+    public void Classic4SwitchesToggleTheDoorAndSpinnerAndPlayTheirCables()
+    {
+        StartMatch("SimonLevel4", 0);
+        Switch doorSwitch = Game.Find("Switch").GetComponent<Switch>();
+        AnimationState door = Find<Door>().transform.GetChild(0).animation["Open"];
+        foreach (bool on in new[] { false, true })
+        {
+            FlickAt(0, 0, 0);
+            Assert.True(Until(() => doorSwitch.TurnedOn == on));
+            Engine.Step();
+            Assert.Equal(on ? 1 : 0, door.speed);
+            Assert.True(doorSwitch.Cables[0].animation.isPlaying);
+            Assert.Equal(on ? "SwitchOn" : "SwitchOff", doorSwitch.renderer.material.name);
+            Play("wait 4");
+        }
+        StartMatch("SimonLevel4", 3);
+        Switch spinnerSwitch = Game.Find("SpinnerSwitch").GetComponent<Switch>();
+        FlickAt(3, 0, 0);
+        Assert.True(Until(() => !spinnerSwitch.TurnedOn));
+        Assert.Equal(0, Find<Spinner>().hingeJoint.motor.targetVelocity);
+        Assert.True(spinnerSwitch.Cables[0].animation.isPlaying);
+    }
+
+    [Fact]
+    public void Classic5TeleportMovesWithFlashesAndStickyHolds()
+    {
+        StartMatch("SimonLevel5", 0);
+        TeleportIn pad = Find<TeleportIn>();
+        GameObject c = FlickAt(0, 0, 0);
+        Assert.True(Until(() => Heard("AudioTeleport")));
+        Assert.True((c.transform.position - pad.OtherEnd.transform.position).magnitude < 25);
+        Assert.Equal("TeleportInFlash", pad.renderer.material.name);
+        Assert.Equal("TeleportOutFlash", pad.OtherEnd.renderer.material.name);
+        Assert.Equal(pad.OtherEnd.transform.position + Vector3.up * 100, Emitter("TeleportOutFlash").transform.position);
+        Assert.NotNull(Emitter("TeleportInFlash"));
+        Play("wait 1.1");
+        Assert.Equal("TeleportIn", pad.renderer.material.name);
+        Assert.Equal("TeleportOut", pad.OtherEnd.renderer.material.name);
+        Assert.Null(Emitter("TeleportInFlash"));
+
+        StartMatch("SimonLevel5", 3);
+        c = FlickAt(3, 0, 0);
+        Play("wait 0.5");
+        Vector3 at = c.transform.position;
+        Assert.True((at - Find<Sticky>().transform.position).magnitude < 100);
+        Assert.Equal(100000, c.rigidbody.mass);
+        Assert.True(c.rigidbody.freezeRotation);
+        Play("wait 1");
+        Assert.Equal(at, c.transform.position);
+        Assert.Equal(Vector3.zero, c.rigidbody.velocity);
+    }
+
+    [Fact]
+    public void Classic10AnimationsAreSetAndTheSkullStaysUpright()
+    {
+        Game.Start("SimonLevel10");
+        Play("wait 1");
+        Assert.Equal(2, Find<SpeedAlterer>().animation["Spin"].speed);
+        Assert.Equal(0.5f, Find<AnimationStartTime>().animation["Sway"].time);
+        Transform skull = Find<Skull>().transform;
+        Assert.True((skull.forward - Vector3.up).magnitude < 1e-3f, "skull forward " + skull.forward);
+        Assert.Equal(0, skull.eulerAngles.z, 2);
+    }
+
+    [Fact]
+    public void Classic11VortexDrawsParticlesInAndBubblesGrowthEases()
+    {
+        Game.Start("SimonLevel11");
+        Play("wait 1");
+        ConvergeOnPoint vortex = Find<ConvergeOnPoint>();
+        Vector3 target = vortex.transform.position + vortex.target;
+        Particle[] particles = vortex.particleEmitter.particles;
+        Assert.NotEmpty(particles);
+        // Born 50 from the target and drifting away from it, each is drawn in as it ages.
+        foreach (Particle p in particles) { Assert.True((p.position - target).magnitude < 25 + 25 * p.energy + 1); }
+        ParticleAnimator bubbles = Find<SlowDownGrowth>().GetComponent<ParticleAnimator>();
+        Assert.InRange(bubbles.sizeGrow, 0.45f, 0.55f);
+        Play("wait 1.1");
+        Assert.Equal(0, bubbles.sizeGrow);
+    }
+
+    [Fact]
+    public void Classic8GravityParticlesHideOnlyAtTheEnd()
+    {
+        StartMatch("SimonLevel8", 0);
+        GameObject particles = Find<GravityParticleScript>().gameObject;
+        Assert.True(Until(() => { Assert.True(particles.active || Squid.ShowEndGame); return !particles.active; }, 120));
+    }
+
+    [Fact]
+    public void AFlickedCreatureTrailsAndSquishesWithASoundOnAWall()
+    {
+        StartMatch("PuzzleLevel1");
+        GameObject c = Squid.Corners[0].ballCreator.currentObject;
+        Play("press 180 180", "drag 180 160", "drag 180 130", "drag 180 30", "release 180 30");
+        float speed = c.rigidbody.velocity.magnitude, kept = 1, least = 100;
+        Until(() =>
+        {
+            float now = c.rigidbody.velocity.magnitude;
+            kept = Math.Min(kept, now / speed);
+            speed = now;
+            least = Math.Min(least, c.transform.localScale.x);
+            return Emitter("ShortTrail") != null;
+        });
+        Assert.True(Heard("AudioBouncesSlimy"));
+        Assert.True(least < 70);
+        Assert.InRange(kept, 0.7f, 0.75f); // a medium keeps 3/4 of its speed on a static wall (and drag)
+        ParticleEmitter trail = Emitter("ShortTrail");
+        Play("wait 0.2");
+        Assert.Equal(c.transform.position - Vector3.up * 100, trail.transform.position);
+        Assert.Equal(c.rigidbody.velocity.magnitude, trail.minEmission, 1);
+        Assert.NotEmpty(trail.particles);
+        Assert.True(Until(() => c == null, 10));
+        Play("wait 0.1");
+        Assert.True(trail == null);
+    }
+}
