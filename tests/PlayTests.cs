@@ -201,4 +201,41 @@ public class PlayTests : GameTest
         Assert.Contains(other, c.GetComponent<BallInfo>().inGoals);
         Assert.Equal(0, Squid.teamScores[0].Score);
     }
+
+    [Fact]
+    public void ADisappearingGoalReturnsAfterItsTimeAndRemovesCreaturesInside()
+    {
+        StartMatch("PuzzleLevel4");
+        GameObject goal = Game.Find("Goal");
+        GameObject first = Squid.Corners[0].ballCreator.currentObject;
+        FlickAt(Vector3.zero);
+        Play("wait 1");
+        Assert.Equal(1, Squid.teamScores[0].Score);
+        Assert.True(!goal.renderer.enabled && goal.collider.isTrigger);
+        GameObject second = NextCreature(first);
+        FlickAt(Vector3.zero, 8.5f);
+        Play("wait 1");
+        Assert.True(second != null && !goal.renderer.enabled);
+        Play("wait 1.5");
+        Assert.True(goal.renderer.enabled && !goal.collider.isTrigger);
+        Assert.True(second == null);
+        Assert.True(Heard("AudioDestroyed") && Heard("GoalAppear"));
+        Assert.Equal(1, Squid.teamScores[0].Score);
+    }
+
+    [Fact]
+    public void OverEightCreaturesTheOldestIsRemoved()
+    {
+        StartMatch("PuzzleLevel1");
+        GameObject oldest = Squid.Corners[0].ballCreator.currentObject;
+        var copies = new List<GameObject>();
+        for (int i = 0; i < 8; i++)
+        {
+            copies.Add((GameObject)UnityEngine.Object.Instantiate(oldest));
+            Squid.gameObject.SendMessage("AddBall", copies[i].GetComponent<BallInfo>(), SendMessageOptions.DontRequireReceiver);
+        }
+        Play("wait 0.2");
+        Assert.True(oldest == null);
+        Assert.True(copies.TrueForAll(c => c != null));
+    }
 }
