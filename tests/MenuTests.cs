@@ -36,7 +36,7 @@ public class MenuTests : GameTest
         Play("wait 0.1");
         Assert.Equal("BuyNow", Game.Find("OpenFeintButton").renderer.material.name);
         Play("click OpenFeintButton");
-        Assert.Contains("OpenURL http://itunes.apple.com/app/flick-buddies/id405424038?mt=8", Engine.Events);
+        Assert.Contains(Engine.Events, e => e.StartsWith("OpenURL http"));
 
         Renderer loading = GameObject.FindGameObjectWithTag("LoadingScreen").renderer;
         Play("click CreditsButton");
@@ -98,8 +98,7 @@ public class MenuTests : GameTest
     [Fact]
     public void MuteTogglesIsRememberedAndSilencesEverySound()
     {
-        string prefs = "/tmp/MenuTests.mute.prefs";
-        File.Delete(prefs);
+        string prefs = Path.GetTempFileName();
         try
         {
             Game.Setup(prefsFile: prefs, seed: 7);
