@@ -353,8 +353,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor,
-        IPhonePlayer, Android
+        OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer
     }
 
     public static class Application
@@ -394,8 +393,6 @@ namespace UnityEngine
         public static Vector3 mousePosition;
         public static DeviceOrientation deviceOrientation;
         public static Touch[] touches = new Touch[0];
-        public static int touchCount { get { return touches.Length; } }
-        public static Touch GetTouch(int index) { return touches[index]; }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
