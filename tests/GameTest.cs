@@ -55,18 +55,25 @@ public abstract class GameTest : IDisposable
         Play("wait 0.5", "click " + Launch(corner), "wait 3.1");
     }
 
-    /// <summary>Presses the corner's creature and drags it straight at the middle until it leaves the launch circle.</summary>
-    protected static void FlickAtMiddle(int corner = 0)
+    /// <summary>
+    /// Presses the corner's creature and drags it at a world point: until it leaves the launch circle, or
+    /// with a step, three drags of that size and a release inside the circle. Returns the creature.
+    /// </summary>
+    protected static GameObject FlickAt(int corner, Vector3 target, float step = 0)
     {
+        GameObject creature = Squid.Corners[corner].ballCreator.currentObject;
         Vector3 from = LevelScenes.LaunchCentre(corner);
         string[] steps = { "press", "drag", "drag", "drag", "release" };
-        float[] along = { 0, 25, 55, 150, 150 };
-        foreach (int i in new[] { 0, 1, 2, 3, 4 })
+        float[] along = step == 0 ? new float[] { 0, 25, 55, 150, 150 } : new[] { 0, step, 2 * step, 3 * step, 3 * step };
+        for (int i = 0; i < 5; i++)
         {
-            Vector3 p = Camera.main.WorldToScreenPoint(from - from.normalized * along[i]);
+            Vector3 p = Camera.main.WorldToScreenPoint(from + (target - from).normalized * along[i]);
             Game.Run(steps[i] + " " + Math.Round(p.x) + " " + Math.Round(p.y));
         }
+        return creature;
     }
+
+    protected static GameObject FlickAtMiddle(int corner = 0) { return FlickAt(corner, Vector3.zero); }
 
     protected static bool Heard(string sound)
     {

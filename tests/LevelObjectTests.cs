@@ -5,22 +5,6 @@ using Xunit;
 /// <summary>Level objects (job 20) and effects (job 21), reached by flicks in the levels that hold them.</summary>
 public class LevelObjectTests : GameTest
 {
-    /// <summary>Flicks the corner's creature at a world point the way FlickAtMiddle flicks at the centre.</summary>
-    private static GameObject FlickAt(int corner, float x, float z)
-    {
-        GameObject creature = Squid.Corners[corner].ballCreator.currentObject;
-        Vector3 from = LevelScenes.LaunchCentre(corner);
-        Vector3 dir = (new Vector3(x, 0, z) - from).normalized;
-        string[] steps = { "press", "drag", "drag", "drag", "release" };
-        float[] along = { 0, 25, 55, 150, 150 };
-        for (int i = 0; i < 5; i++)
-        {
-            Vector3 p = Camera.main.WorldToScreenPoint(from + dir * along[i]);
-            Game.Run(steps[i] + " " + Math.Round(p.x) + " " + Math.Round(p.y));
-        }
-        return creature;
-    }
-
     /// <summary>Steps frames until done holds, for at most that many seconds.</summary>
     private static bool Until(Func<bool> done, float seconds = 2)
     {
@@ -37,7 +21,7 @@ public class LevelObjectTests : GameTest
     {
         StartMatch("SimonLevel2", 0);
         Vector3 attractor = Find<Attractor>().transform.position;
-        GameObject c = FlickAt(0, 0, 0);
+        GameObject c = FlickAtMiddle(0);
         Assert.True(Until(() => c == null || c.animation.isPlaying) && c != null, "reached the goal");
         Assert.True((c.transform.position - attractor).magnitude < 30);
         Play("wait 1");
@@ -45,13 +29,13 @@ public class LevelObjectTests : GameTest
         Assert.Equal("0", Squid.Corners[0].scoreScript.GetComponent<TextMesh>().text);
 
         Play("wait 3.5");
-        c = FlickAt(0, 256, -84); // passes 75 below the attractor's centre
+        c = FlickAt(0, new Vector3(256, 0, -84)); // passes 75 below the attractor's centre
         double before = Heading(c);
         Play("wait 0.5");
         Assert.True(Heading(c) - before > 1, "not pulled: " + (Heading(c) - before));
 
         Play("wait 4");
-        c = FlickAt(0, -200, 20);
+        c = FlickAt(0, new Vector3(-200, 0, 20));
         float speed = 0, drop = 0, least = 100;
         Until(() =>
         {
@@ -67,7 +51,7 @@ public class LevelObjectTests : GameTest
 
         StartMatch("SimonLevel2", 3);
         Transform squish = FindAll<Bouncer>().Find(b => b.Squish).transform;
-        FlickAt(3, 200, -20);
+        FlickAt(3, new Vector3(200, 0, -20));
         Assert.True(Until(() => Math.Min(squish.localScale.x, Math.Min(squish.localScale.y, squish.localScale.z)) < 0.9f));
         Assert.True(Until(() => squish.localScale == Vector3.one, 0.5f));
     }
@@ -77,15 +61,15 @@ public class LevelObjectTests : GameTest
     {
         StartMatch("SimonLevel3", 1);
         Destructable crate = Find<Destructable>();
-        FlickAt(1, 0, 0);
+        FlickAtMiddle(1);
         Assert.True(Until(() => crate.Health < 1500));
         Assert.True(crate != null && crate.renderer.material.color.g < 1);
-        for (int i = 0; i < 3 && crate != null; i++) { Play("wait 4"); FlickAt(1, 0, 0); Until(() => crate == null); }
+        for (int i = 0; i < 3 && crate != null; i++) { Play("wait 4"); FlickAtMiddle(1); Until(() => crate == null); }
         Assert.True(crate == null);
         Assert.NotNull(Emitter("CratePieces"));
 
         StartMatch("SimonLevel3", 3);
-        GameObject c = FlickAt(3, 0, 0);
+        GameObject c = FlickAtMiddle(3);
         Vector3 last = Vector3.zero;
         Assert.True(Until(() => { if (c != null) { last = c.rigidbody.velocity; } return c == null; }));
         Rigidbody debris = FindAll<Rigidbody>().Find(r => r.name == "Debris");
@@ -104,7 +88,7 @@ public class LevelObjectTests : GameTest
         AnimationState door = Find<Door>().transform.GetChild(0).animation["Open"];
         foreach (bool on in new[] { false, true })
         {
-            FlickAt(0, 0, 0);
+            FlickAtMiddle(0);
             Assert.True(Until(() => doorSwitch.TurnedOn == on));
             Engine.Step();
             Assert.Equal(on ? 1 : 0, door.speed);
@@ -114,7 +98,7 @@ public class LevelObjectTests : GameTest
         }
         StartMatch("SimonLevel4", 3);
         Switch spinnerSwitch = Game.Find("SpinnerSwitch").GetComponent<Switch>();
-        FlickAt(3, 0, 0);
+        FlickAtMiddle(3);
         Assert.True(Until(() => !spinnerSwitch.TurnedOn));
         Assert.Equal(0, Find<Spinner>().hingeJoint.motor.targetVelocity);
         Assert.True(spinnerSwitch.Cables[0].animation.isPlaying);
@@ -125,7 +109,7 @@ public class LevelObjectTests : GameTest
     {
         StartMatch("SimonLevel5", 0);
         TeleportIn pad = Find<TeleportIn>();
-        GameObject c = FlickAt(0, 0, 0);
+        GameObject c = FlickAtMiddle(0);
         Assert.True(Until(() => Heard("AudioTeleport")));
         Assert.True((c.transform.position - pad.OtherEnd.transform.position).magnitude < 25);
         Assert.Equal("TeleportInFlash", pad.renderer.material.name);
@@ -138,7 +122,7 @@ public class LevelObjectTests : GameTest
         Assert.Null(Emitter("TeleportInFlash"));
 
         StartMatch("SimonLevel5", 3);
-        c = FlickAt(3, 0, 0);
+        c = FlickAtMiddle(3);
         Play("wait 0.5");
         Vector3 at = c.transform.position;
         Assert.True((at - Find<Sticky>().transform.position).magnitude < 100);

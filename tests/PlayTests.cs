@@ -8,19 +8,6 @@ public class PlayTests : GameTest
 {
     private static readonly string[] Up = { "press 180 180", "drag 180 200", "drag 180 230", "drag 180 330", "release 180 330" };
 
-    /// <summary>Flicks corner 0's creature at a world point; step 0 drags out of the circle, else releases after three steps of that size.</summary>
-    private static void FlickAt(Vector3 target, float step = 0)
-    {
-        Vector3 from = LevelScenes.LaunchCentre(0);
-        string[] steps = { "press", "drag", "drag", "drag", "release" };
-        float[] along = step == 0 ? new float[] { 0, 25, 55, 150, 150 } : new[] { 0, step, 2 * step, 3 * step, 3 * step };
-        for (int i = 0; i < 5; i++)
-        {
-            Vector3 p = Camera.main.WorldToScreenPoint(from + (target - from).normalized * along[i]);
-            Game.Run(steps[i] + " " + Math.Round(p.x) + " " + Math.Round(p.y));
-        }
-    }
-
     /// <summary>Steps until corner 0 has a new creature in its launch area.</summary>
     private static GameObject NextCreature(GameObject old)
     {
@@ -177,7 +164,7 @@ public class PlayTests : GameTest
         Assert.Equal(1, Squid.teamScores[0].Score);
         Assert.True(!first.renderer.enabled && second.renderer.enabled && Game.Find("Goal0_1Pointer").renderer.enabled);
         c = NextCreature(c);
-        FlickAt(second.transform.position);
+        FlickAt(0, second.transform.position);
         Play("wait 1");
         Assert.Equal(2, Squid.teamScores[0].Score);
         Assert.True(first.renderer.enabled && !second.renderer.enabled);
@@ -196,7 +183,7 @@ public class PlayTests : GameTest
         StartMatch("SoccerLevel1");
         GameObject c = Squid.Corners[0].ballCreator.currentObject;
         GoalTrigger other = Game.Find("Goal1").GetComponent<GoalTrigger>();
-        FlickAt(other.transform.position);
+        FlickAt(0, other.transform.position);
         Play("wait 2");
         Assert.Contains(other, c.GetComponent<BallInfo>().inGoals);
         Assert.Equal(0, Squid.teamScores[0].Score);
@@ -208,12 +195,12 @@ public class PlayTests : GameTest
         StartMatch("PuzzleLevel4");
         GameObject goal = Game.Find("Goal");
         GameObject first = Squid.Corners[0].ballCreator.currentObject;
-        FlickAt(Vector3.zero);
+        FlickAtMiddle(0);
         Play("wait 1");
         Assert.Equal(1, Squid.teamScores[0].Score);
         Assert.True(!goal.renderer.enabled && goal.collider.isTrigger);
         GameObject second = NextCreature(first);
-        FlickAt(Vector3.zero, 8.5f);
+        FlickAt(0, Vector3.zero, 8.5f);
         Play("wait 1");
         Assert.True(second != null && !goal.renderer.enabled);
         Play("wait 1.5");
