@@ -41,11 +41,6 @@ public static class MenuScenes
         Obj("LoadingScreen", 0, 0, null, 500).Tagged("LoadingScreen").Art("Loading", false);
     }
 
-    private static void Music()
-    {
-        Obj("MenuMusic", 0, 0).Sound("MenuMusic", 30).Add<IntroMusicScript>();
-    }
-
     private static void Button(string name, float x, float z, string scene)
     {
         Obj(name, x, z).Art(name).Box(200, 80).Add<ButtonClick>().LevelToLoad = scene;
@@ -55,7 +50,6 @@ public static class MenuScenes
     {
         Common(false);
         Obj("Splash", 0, 0).Art("Splash").Add<SplashScreen>();
-        Music();
     }
 
     private static void MainMenu()
@@ -77,7 +71,7 @@ public static class MenuScenes
         GameObject fps = Obj("FPS", -470, 360);
         fps.Add<GUIText>();
         fps.Add<HUDFPS>();
-        Music();
+        Obj("MenuMusic", 0, 0).Sound("MenuMusic", 30).Add<IntroMusicScript>();
     }
 
     /// <summary>Games played in a mode needed to open each of its levels.</summary>

@@ -46,8 +46,7 @@ public class IntroMusicScript : MonoBehaviour
 		string sceneName = Application.loadedLevelName;
 
 		// Every scene not on this list counts as a level and starts the fade.
-		if (sceneName != "SplashScreen" &&
-            sceneName != "ClassicMenu" &&
+		if (sceneName != "ClassicMenu" &&
             sceneName != "MainMenu" &&
             sceneName != "SoccerMenu" &&
             sceneName != "PuzzleMenu" &&

@@ -20,6 +20,10 @@ public class MenuTests : GameTest
         Assert.True(music.isPlaying);
         Assert.Equal(1, Count("Sound MenuMusic"));
 
+        Play("click CreditsButton", "wait 0.5", "click BackButton", "wait 0.1");
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Single(FindAll<IntroMusicScript>());
+        Assert.Equal(1, Count("Sound MenuMusic"));
         Play("wait 3", "click ClassicButton", "wait 3");
         Assert.Equal(1f, music.volume);
         Play("click Level1", "wait 1");
