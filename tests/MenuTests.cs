@@ -55,6 +55,7 @@ public class MenuTests : GameTest
         Assert.Contains("OpenURL http://www.example.com/credits", Engine.Events);
         Play("click BackButton", "wait 0.1", "click HelpButton", "wait 0.3", "click 512 384");
         Assert.Equal("Help", Application.loadedLevelName);
+        Assert.Equal(3, Count("Sound Click"));
         Play("wait 0.2", "click 512 384");
         Assert.Equal("MainMenu", Application.loadedLevelName);
     }

@@ -210,10 +210,11 @@ namespace UnityEngine
             if (clip != null && !AudioListener.pause) { Engine.Report("Sound " + clip.name + how); }
         }
 
-        /// <summary>Starts the clip; after Pause it carries on where it was.</summary>
+        /// <summary>Starts the clip (again from the start if it is playing); after Pause it carries on where it was.</summary>
         public void Play()
         {
             if (clip == null) { return; }
+            if (isPlaying) { time = 0; }
             if (time == 0) { Heard(clip, ""); }
             isPlaying = true;
         }
