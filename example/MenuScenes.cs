@@ -20,7 +20,7 @@ public static class MenuScenes
         LevelScenes.Register();
     }
 
-    /// <summary>The camera with its input scripts, the click sound and the loading screen.</summary>
+    /// <summary>The camera with its input scripts, the click sound, the loading screen and the mute.</summary>
     public static void Common(bool level)
     {
         GameObject camera = Obj("Main Camera", 0, 0, null, 1000).Tagged("MainCamera");
@@ -39,6 +39,7 @@ public static class MenuScenes
         }
         Obj("AudioClickButton", 0, 0).Tagged("AudioClickButton").Sound("Click").Add<AudioClickButton>();
         Obj("LoadingScreen", 0, 0, null, 500).Tagged("LoadingScreen").Art("Loading", false);
+        Obj("AudioListenerMuter", 0, 0).Add<AudioListenerMuter>();
     }
 
     private static void Button(string name, float x, float z, string scene)
@@ -64,7 +65,6 @@ public static class MenuScenes
         MuteButton mute = Obj("MuteButton", 440, -320).Art("SoundOn").Box(80, 80).Add<MuteButton>();
         mute.TurnedOnMaterial = Mat("SoundOn");
         mute.TurnedOffMaterial = Mat("SoundOff");
-        Obj("AudioListenerMuter", 0, 0).Add<AudioListenerMuter>();
         Obj("OpenFeintButton", -440, -320).Art("OpenFeint").Box(120, 80).Add<OpenFeintButton>().BuyNowMaterial = Mat("BuyNow");
         Obj("ReviewAsk", 0, 0).Add<ReviewAsk>();
         Obj("UnlockLevelsCheat", 490, 360).Box(40, 40).Add<UnlockLevelsCheat>();

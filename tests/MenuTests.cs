@@ -122,6 +122,9 @@ public class MenuTests : GameTest
             Play("click ClassicButton", "wait 1.5", "click Level1", "wait 0.1");
             Assert.Equal("SimonLevel1", Application.loadedLevelName);
             Assert.DoesNotContain(Engine.Events, e => e.StartsWith("Sound "));
+            Play("click " + Launch(0), "wait 3.1", "click 512 734", "wait 0.5", "click 577 734", "click 384 324");
+            Assert.Equal("SoundOn", Game.Find("MuteButton").renderer.material.name);
+            Assert.True(Heard("AudioUnPause"));
         }
         finally { File.Delete(prefs); }
     }
