@@ -145,7 +145,7 @@ public class BallMoverNew : MonoBehaviour
 			return;
 		}
 
-		if (currentSquid == null)
+		if (currentSquid == null || !moving)
 		{
 			return;
 		}

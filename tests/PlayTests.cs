@@ -28,25 +28,14 @@ public class PlayTests : GameTest
         Near(300, creature.rigidbody.velocity.z);
         Play("wait 1");
         Assert.True(creature.transform.position.z > -100);
-    }
 
-    [Fact]
-    public void Job10_TheOldTwoAreaMouseMoverDragsAndFlicks()
-    {
-        StartMatch("SimonLevel1");
-        Camera.main.GetComponent<NewMouseMover>().enabled = false;
-        MouseMoveObjects mover = Camera.main.gameObject.AddComponent<MouseMoveObjects>();
-        mover.LaunchArea = Squid.Corners[0].launchCollider;
-        mover.LaunchArea2 = Squid.Corners[1].launchCollider;
-        mover.MainField = (BoxCollider)GameObject.FindGameObjectWithTag("MainFieldTrigger").collider;
-        mover.MaxSpeed = 100000;
-        GameObject creature = Squid.Corners[0].ballCreator.currentObject;
-        Play("press 180 180", "drag 180 184", "drag 180 188");
-        Near(-196, creature.transform.position.z);
-        Play("release 180 188");
-        Near(4 * 30 * 60 * 0.02f, creature.rigidbody.velocity.z);
-        Play("wait 1");
-        Assert.True(creature.transform.position.z > -150);
+        creature = NextCreature(creature);
+        int flicks = Engine.Events.FindAll(e => e.StartsWith("Sound AudioFlicks")).Count;
+        Play("press 180 180");
+        for (int x = 186; x <= 336; x += 6) { Play("drag " + x + " 180"); }
+        Play("wait 0.25", "release 336 180", "wait 1");
+        Assert.Equal(flicks + 1, Engine.Events.FindAll(e => e.StartsWith("Sound AudioFlicks")).Count);
+        Assert.True(creature.transform.position.x > -100);
     }
 
     [Fact]
