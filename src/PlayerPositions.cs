@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Remembers which corners people play across a restart: Save keeps them in PlayerPrefs, Setup joins
-/// them again when the level starts, and Clear forgets them.
+/// them again when the level starts and forgets them, and Clear forgets them.
 /// </summary>
 public class PlayerPositions {
 	public static void SetupPlayerPositions() {
@@ -13,6 +13,7 @@ public class PlayerPositions {
 				squidFlick.Corners[i].AddPlayer();
 			}
 		}
+		ClearPlayerPosition();
 	}
 	
 	public static void SavePlayerPositions() {

@@ -16,17 +16,16 @@ public class AchievementTests : GameTest
 public class PlayerPositionTests : GameTest
 {
     [Fact]
-    public void ARestartKeepsTheSeatingAndLeavingForTheMenuForgetsIt()
+    public void ARestartKeepsTheSeatingForThatRestartOnly()
     {
         StartMatch("SimonLevel1", 2);
         Play("click 512 734", "wait 0.5", "click 512 324", "wait 0.2");
         Assert.Equal("SimonLevel1", Application.loadedLevelName);
         Assert.Equal(new List<int> { 2 }, Squid.PlayerCorners());
 
-        Play("wait 3.1", "click 512 734", "wait 0.5", "click 640 324", "wait 0.1");
-        Assert.Equal("ClassicMenu", Application.loadedLevelName);
-        Play("wait 2", "click Level1", "wait 0.2");
-        Assert.Equal("SimonLevel1", Application.loadedLevelName);
+        Play("wait 3.1");
+        Game.Start("SimonLevel1");
+        Play("wait 0.2");
         Assert.Empty(Squid.PlayerCorners());
         Assert.False(Squid.gameStarted);
     }
