@@ -5,6 +5,7 @@ public class SplashScreen : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
+		Time.timeScale = 1.0f;
 		// Marks the launch path for scripts that read StartLoad.
 		PlayerPrefs.SetInt(PlayerPrefStrings.StartLoad, 1);
 		

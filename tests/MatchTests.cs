@@ -227,8 +227,10 @@ public class MatchTests : GameTest
 
         Game.Setup(platform: RuntimePlatform.IPhonePlayer, seed: 7);
         Game.Start("SoccerLevel1");
-        Play("wait 0.5", "pause");
+        Play("wait 0.5", "touch 1 began " + Launch(0), "touch 1 ended " + Launch(0), "wait 4", "pause", "wait 1");
         Assert.Contains("LoadLevel SplashScreen", Engine.Events);
+        Play("touch 1 began 362 284", "touch 1 ended 362 284", "wait 1", "touch 1 began 512 384", "touch 1 ended 512 384", "wait 1");
+        Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 
     [Fact]
