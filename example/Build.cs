@@ -87,6 +87,14 @@ public static class Build
         return go;
     }
 
+    /// <summary>Every state loops and plays from the load, as Unity's Play Automatically does.</summary>
+    public static GameObject Looping(this GameObject go)
+    {
+        foreach (AnimationState state in go.animation) { state.wrapMode = WrapMode.Loop; }
+        go.animation.Play();
+        return go;
+    }
+
     public static GameObject Sound(this GameObject go, string clip, float length = 0.5f)
     {
         go.AddComponent<AudioSource>().clip = Clip(clip, length);

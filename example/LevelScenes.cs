@@ -394,7 +394,10 @@ public static class LevelScenes
         }
     }
 
-    /// <summary>Each level object in at least one level, on the path of a flick from a corner.</summary>
+    /// <summary>
+    /// Each level object in at least one level where a flick from a corner reaches it, outside the launch
+    /// areas and off each corner's straight way to its goal.
+    /// </summary>
     private static void LevelObjects(GameMode mode, int n)
     {
         int key = mode == GameMode.Classic ? n : mode == GameMode.Soccer ? 100 + n : 200 + n;
@@ -402,18 +405,18 @@ public static class LevelScenes
         {
             case 2:
             case 105:
-                Bouncer("Bouncer", -200, 20, false);
-                Bouncer("SquishBouncer", 200, -20, true);
-                Attractor(-150, -90);
+                Bouncer("Bouncer", -260, 0, false);
+                Bouncer("SquishBouncer", 260, 0, true);
+                Attractor(0, -250);
                 break;
             case 3:
             case 203:
-                Obj("Destroyer", 180, -110).Art("Destroyer").Box(80, 40).Add<Destroyer>();
-                Crate(-150, 120);
+                Obj("Destroyer", 0, 250).Art("Destroyer").Box(80, 40).Add<Destroyer>();
+                Crate(-250, 0);
                 break;
             case 4:
                 GameObject doorObject = Obj("Door", 0, 160);
-                Obj("DoorPanel", 0, 0, doorObject.transform).Art("Door").Anim("Open");
+                Obj("DoorPanel", 0, 0, doorObject.transform).Art("Door").Anim("Open").Looping();
                 Switch("Switch", -170, -105, doorObject.Add<Door>());
                 GameObject spinnerObject = Obj("Spinner", 160, 0).Art("Spinner").Box(200, 20, true);
                 spinnerObject.Add<HingeJoint>().motor = new JointMotor { force = 100, targetVelocity = 90 };
@@ -421,15 +424,15 @@ public static class LevelScenes
                 break;
             case 5:
             case 202:
-                Teleport(-190, -115, 160, 120);
-                Obj("Sticky", 170, -110).Art("Sticky").Sphere(50).Add<Sticky>();
+                if (key == 5) { Teleport(-190, -115, 160, 120); } else { Teleport(-250, 0, 160, 120); }
+                Obj("Sticky", 0, -250).Art("Sticky").Sphere(50).Add<Sticky>();
                 break;
             case 8:
                 GravityParticles(0, 250);
                 break;
             case 10:
-                Obj("Fan", -200, 0).Art("Fan").Anim("Spin").Add<SpeedAlterer>().Speed = 2;
-                Obj("Seaweed", 200, 0).Art("Seaweed").Anim("Sway").Add<AnimationStartTime>().StartTimeOffset = 0.5f;
+                Obj("Fan", -200, 0).Art("Fan").Anim("Spin").Looping().Add<SpeedAlterer>().Speed = 2;
+                Obj("Seaweed", 200, 0).Art("Seaweed").Anim("Sway").Looping().Add<AnimationStartTime>().StartTimeOffset = 0.5f;
                 Obj("Skull", 0, -200).Art("Skull").Add<Skull>().transform.rotation = Quaternion.Euler(10, 45, 20);
                 break;
             case 11:
@@ -453,7 +456,7 @@ public static class LevelScenes
     private static Bouncer Bouncer(string name, float x, float z, bool squish)
     {
         Bouncer bouncer = Obj(name, x, z).Tagged("Bouncer").Art("Bouncer").Sphere(40, true).Add<Bouncer>();
-        bouncer.force = 20;
+        bouncer.force = 100;
         bouncer.Squish = squish;
         return bouncer;
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,8 @@ public abstract class GameTest : IDisposable
     {
         Game.Setup(seed: 7);
         Engine.Output = null;
+        // A fresh launch: game time starts at 0 again, and so does the sound gap BallInfo keeps in a static.
+        typeof(BallInfo).GetField("lastSoundPlayed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
     }
 
     public virtual void Dispose()

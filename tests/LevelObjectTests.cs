@@ -17,41 +17,39 @@ public class LevelObjectTests : GameTest
     private static ParticleEmitter Emitter(string name) { return FindAll<ParticleEmitter>().Find(e => e.name == name); }
 
     [Fact]
-    public void Classic2AttractorPullsAndKillsAndBouncersPushAndSquish()
+    public void Classic2AttractorPullsAndKillsAndBouncersTurnBackAndSquish()
     {
         StartMatch("SimonLevel2", 0);
+        GameObject c = FlickAt(0, Game.Find("Bouncer").transform.position);
+        Vector3 way = c.rigidbody.velocity;
+        float least = 100;
+        Assert.True(Until(() =>
+        {
+            least = Math.Min(least, c.transform.localScale.y);
+            return Vector3.Dot(c.rigidbody.velocity, way) < 0;
+        }, 1), "not turned back");
+        Play("wait 0.1");
+        Assert.True(least < 70 || c.transform.localScale.y < 70);
+        Assert.True(Heard("AudioBouncer"));
+
+        Play("wait 4");
         Vector3 attractor = Find<Attractor>().transform.position;
-        GameObject c = FlickAtMiddle(0);
-        Assert.True(Until(() => c == null || c.animation.isPlaying) && c != null, "reached the goal");
+        c = FlickAt(0, attractor);
+        Assert.True(Until(() => c == null || c.animation.isPlaying) && c != null, "reached the attractor");
         Assert.True((c.transform.position - attractor).magnitude < 30);
         Play("wait 1");
         Assert.True(c == null);
         Assert.Equal("0", Squid.Corners[0].scoreScript.GetComponent<TextMesh>().text);
 
         Play("wait 3.5");
-        c = FlickAt(0, new Vector3(256, 0, -84)); // passes 75 below the attractor's centre
+        c = FlickAt(0, attractor + new Vector3(0, 0, 75)); // passes 75 above the attractor's centre
         double before = Heading(c);
         Play("wait 0.5");
-        Assert.True(Heading(c) - before > 1, "not pulled: " + (Heading(c) - before));
-
-        Play("wait 4");
-        c = FlickAt(0, new Vector3(-200, 0, 20));
-        float speed = 0, drop = 0, least = 100;
-        Until(() =>
-        {
-            float now = c.rigidbody.velocity.magnitude;
-            drop = Math.Max(drop, speed - now);
-            speed = now;
-            least = Math.Min(least, c.transform.localScale.y);
-            return least < 70;
-        }, 1);
-        Assert.True(drop > 100, "not pushed: " + drop);
-        Assert.True(least < 70);
-        Assert.True(Heard("AudioBouncer"));
+        Assert.True(before - Heading(c) > 1, "not pulled: " + (before - Heading(c)));
 
         StartMatch("SimonLevel2", 3);
         Transform squish = FindAll<Bouncer>().Find(b => b.Squish).transform;
-        FlickAt(3, new Vector3(200, 0, -20));
+        FlickAt(3, squish.position);
         Assert.True(Until(() => Math.Min(squish.localScale.x, Math.Min(squish.localScale.y, squish.localScale.z)) < 0.9f));
         Assert.True(Until(() => squish.localScale == Vector3.one, 0.5f));
     }
@@ -61,15 +59,16 @@ public class LevelObjectTests : GameTest
     {
         StartMatch("SimonLevel3", 1);
         Destructable crate = Find<Destructable>();
-        FlickAtMiddle(1);
+        Vector3 at = crate.transform.position;
+        FlickAt(1, at);
         Assert.True(Until(() => crate.Health < 1500));
         Assert.True(crate != null && crate.renderer.material.color.g < 1);
-        for (int i = 0; i < 3 && crate != null; i++) { Play("wait 4"); FlickAtMiddle(1); Until(() => crate == null); }
+        for (int i = 0; i < 3 && crate != null; i++) { Play("wait 4"); FlickAt(1, at); Until(() => crate == null); }
         Assert.True(crate == null);
         Assert.NotNull(Emitter("CratePieces"));
 
-        StartMatch("SimonLevel3", 3);
-        GameObject c = FlickAtMiddle(3);
+        StartMatch("SimonLevel3", 2);
+        GameObject c = FlickAt(2, Find<Destroyer>().transform.position);
         Vector3 last = Vector3.zero;
         Assert.True(Until(() => { if (c != null) { last = c.rigidbody.velocity; } return c == null; }));
         Rigidbody debris = FindAll<Rigidbody>().Find(r => r.name == "Debris");
@@ -85,13 +84,18 @@ public class LevelObjectTests : GameTest
     {
         StartMatch("SimonLevel4", 0);
         Switch doorSwitch = Game.Find("Switch").GetComponent<Switch>();
-        AnimationState door = Find<Door>().transform.GetChild(0).animation["Open"];
+        Animation panel = Find<Door>().transform.GetChild(0).animation;
+        AnimationState door = panel["Open"];
+        Assert.True(panel.isPlaying);
         foreach (bool on in new[] { false, true })
         {
             FlickAtMiddle(0);
             Assert.True(Until(() => doorSwitch.TurnedOn == on));
             Engine.Step();
-            Assert.Equal(on ? 1 : 0, door.speed);
+            float time = door.time;
+            Play("wait 0.1");
+            Assert.True(panel.isPlaying);
+            Assert.Equal(on, door.time != time);
             Assert.True(doorSwitch.Cables[0].animation.isPlaying);
             Assert.Equal(on ? "SwitchOn" : "SwitchOff", doorSwitch.renderer.material.name);
             Play("wait 4");
@@ -122,8 +126,8 @@ public class LevelObjectTests : GameTest
         Assert.Null(Emitter("TeleportInFlash"));
 
         StartMatch("SimonLevel5", 3);
-        c = FlickAtMiddle(3);
-        Play("wait 0.5");
+        c = FlickAt(3, Find<Sticky>().transform.position);
+        Assert.True(Until(() => c.rigidbody.mass == 100000));
         Vector3 at = c.transform.position;
         Assert.True((at - Find<Sticky>().transform.position).magnitude < 100);
         Assert.Equal(100000, c.rigidbody.mass);
@@ -131,15 +135,24 @@ public class LevelObjectTests : GameTest
         Play("wait 1");
         Assert.Equal(at, c.transform.position);
         Assert.Equal(Vector3.zero, c.rigidbody.velocity);
+
+        StartMatch("PuzzleLevel2");
+        FlickAtMiddle(0);
+        Assert.True(Until(() => Squid.Corners[0].scoreScript.Score == 1));
     }
 
     [Fact]
-    public void Classic10AnimationsAreSetAndTheSkullStaysUpright()
+    public void Classic10AnimationsLoopAsSetAndTheSkullStaysUpright()
     {
         Game.Start("SimonLevel10");
+        Play("wait 0.2");
+        Animation fan = Find<SpeedAlterer>().animation, seaweed = Find<AnimationStartTime>().animation;
+        Assert.Equal(2, fan["Spin"].speed);
+        Assert.InRange(fan["Spin"].time, 0.35f, 0.45f);
+        Assert.InRange(seaweed["Sway"].time, 0.65f, 0.75f); // started 0.5 s in
         Play("wait 1");
-        Assert.Equal(2, Find<SpeedAlterer>().animation["Spin"].speed);
-        Assert.Equal(0.5f, Find<AnimationStartTime>().animation["Sway"].time);
+        Assert.True(fan.isPlaying && seaweed.isPlaying);
+        Assert.InRange(seaweed["Sway"].time, 0.65f, 0.75f); // one loop later
         Transform skull = Find<Skull>().transform;
         Assert.True((skull.forward - Vector3.up).magnitude < 1e-3f, "skull forward " + skull.forward);
         Assert.Equal(0, skull.eulerAngles.z, 2);

@@ -112,7 +112,7 @@ public class MatchTests : GameTest
         Play("release " + Launch(1), "wait 1.2");
         Assert.False(C(1).Cross.renderer.enabled);
 
-        StartMatch("SimonLevel2");
+        StartMatch("SimonLevel7");
         while (PlayerPrefs.GetInt(PlayerPrefStrings.ActivatedAbilityTimes) == 0 && Time.time < T0 + 60) { Engine.Step(); }
         Assert.True(Time.time < T0 + 60);
     }

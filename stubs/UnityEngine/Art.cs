@@ -73,6 +73,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>For the host: Loop makes a state's time wrap at its end instead of stopping.</summary>
+    public enum WrapMode { Default = 0, Loop = 2 }
+
     public class AnimationState
     {
         public string name;
@@ -80,6 +83,7 @@ namespace UnityEngine
         public float time;
         public float speed = 1;
         public bool enabled = true;
+        public WrapMode wrapMode;
         /// <summary>Sent to the object when the state ends, as an animation event would be.</summary>
         public string endMessage;
         internal bool running;
@@ -136,6 +140,7 @@ namespace UnityEngine
                 if (!s.running) { continue; }
                 s.time += dt * s.speed;
                 if (s.time < s.length) { continue; }
+                if (s.wrapMode == WrapMode.Loop) { s.time %= s.length; continue; }
                 s.running = false;
                 if (s.endMessage != null) { gameObject.SendMessage(s.endMessage, null, SendMessageOptions.DontRequireReceiver); }
             }
