@@ -77,7 +77,7 @@ public class BallMoverNew : MonoBehaviour
 			{
 				AudioHelper.PlayAudio(audio);
 			}
-			else if (audio.isPlaying)
+			else if (audio.isPlaying && (!IsFingerMoving () || !moving))
 			{
 				audio.Pause();
 			}

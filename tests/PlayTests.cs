@@ -23,7 +23,10 @@ public class PlayTests : GameTest
     {
         StartMatch("PuzzleLevel1");
         GameObject creature = Squid.Corners[0].ballCreator.currentObject;
-        Play("press 180 180", "drag 180 185", "drag 180 190", "drag 180 195", "release 180 195");
+        AudioSource drag = FindAll<BallMoverNew>().Find(m => m.cornerManager == Squid.Corners[0]).audio;
+        Play("press 180 180", "drag 180 185");
+        foreach (string step in new[] { "drag 180 190", "drag 180 195" }) { Play(step); Assert.True(drag.isPlaying); }
+        Play("release 180 195");
         Assert.True(Heard("AudioTouches") && Heard("AudioFlicks"));
         Near(300, creature.rigidbody.velocity.z);
         Play("wait 1");
