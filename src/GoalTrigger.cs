@@ -226,7 +226,7 @@ public class GoalTrigger : MonoBehaviour
 		int maxIndex = 0;
 		foreach (GoalTrigger tempTrigger in goalTriggers)
 		{
-			if (tempTrigger.GoalIndex > maxIndex)
+			if (tempTrigger.GoalTeam == GoalTeam && tempTrigger.GoalIndex > maxIndex)
 				maxIndex = tempTrigger.GoalIndex;
 		}
 

@@ -150,6 +150,8 @@ public class PlayTests : GameTest
     {
         StartMatch("SimonLevel6");
         GameObject first = Game.Find("Goal0"), second = Game.Find("Goal0_1");
+        // Another team has a longer sequence.
+        ((GameObject)UnityEngine.Object.Instantiate(Game.Find("Goal1_1"), new Vector3(0, 0, 1000), Quaternion.identity)).GetComponent<GoalTrigger>().GoalIndex = 2;
         GameObject c = Squid.Corners[0].ballCreator.currentObject;
         FlickAtMiddle(0);
         Play("wait 0.5");
