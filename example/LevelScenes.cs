@@ -483,7 +483,7 @@ public static class LevelScenes
         destructable.DestroyedParticleEmitter = pieces;
     }
 
-    /// <summary>A switch with one target: a switch flips once per target, so one target is what toggles.</summary>
+    /// <summary>A switch with one target.</summary>
     private static void Switch(string name, float x, float z, ObjectAbilityBase target)
     {
         Switch button = Obj(name, x, z).Art("SwitchOn").Box(60, 60).Add<Switch>();

@@ -46,15 +46,13 @@ public class Switch : ObjectAbilityBase
 		
 		nextSwitchTime = Time.time + timeBetweenSwitches;
 		
+		// The switch state flips once, and every target takes it.
+		TurnedOn = !TurnedOn;
 		foreach (var item in ActivatedObjects)
 		{
-			// A null entry ends the whole flip, so targets after it are not toggled and the cables
-			// do not animate.
-			if (item == null) return;
+			// A null entry is skipped.
+			if (item == null) continue;
 			
-			// The switch state flips once per target, so with two targets they end up in opposite
-			// states.
-			TurnedOn = !TurnedOn;
 			item.TurnedOn = TurnedOn;			
 			
 			item.TurnOn(TurnedOn);
@@ -71,7 +69,7 @@ public class Switch : ObjectAbilityBase
 	void Update ()
 	{
 		// a switch with a single target mirrors that target's state
-		if (ActivatedObjects.Count == 1)
+		if (ActivatedObjects.Count == 1 && ActivatedObjects[0] != null)
 			TurnedOn = ActivatedObjects[0].TurnedOn;
 		
 		// Material is reassigned every frame to show the current state.

@@ -87,6 +87,8 @@ public class LevelObjectTests : GameTest
         Animation panel = Find<Door>().transform.GetChild(0).animation;
         AnimationState door = panel["Open"];
         Assert.True(panel.isPlaying);
+        Spinner spinner = Find<Spinner>();
+        doorSwitch.ActivatedObjects.Add(spinner); // both targets toggle together
         foreach (bool on in new[] { false, true })
         {
             FlickAtMiddle(0);
@@ -96,6 +98,7 @@ public class LevelObjectTests : GameTest
             Play("wait 0.1");
             Assert.True(panel.isPlaying);
             Assert.Equal(on, door.time != time);
+            Assert.Equal(on, spinner.TurnedOn);
             Assert.True(doorSwitch.Cables[0].animation.isPlaying);
             Assert.Equal(on ? "SwitchOn" : "SwitchOff", doorSwitch.renderer.material.name);
             Play("wait 4");
