@@ -100,14 +100,14 @@ public class MouseMoveObjects : MonoBehaviour
                 BallInfo ballInfo = chicken.collider.GetComponent<BallInfo>();
                 if (ballInfo != null)
                 {
-                    // Hides the MaxSpeed field; the drag step is capped at 0.1 * deltaTime per
+                    // Hides the MaxSpeed field; the drag step is capped at 0.1 / deltaTime per
                     // frame.
                     const float MaxSpeed = 0.1f;
                     Vector3 delta = move - chicken.position;
                     if (delta.magnitude * Time.deltaTime > MaxSpeed)
                     {
                         delta.Normalize();
-                        delta *= Time.deltaTime*MaxSpeed;
+                        delta *= MaxSpeed/Time.deltaTime;
                     }
 
                     chicken.position += delta;
@@ -142,7 +142,10 @@ public class MouseMoveObjects : MonoBehaviour
 
 			BallInfo ballInfo = chicken.collider.GetComponent<BallInfo>();
 			if (ballInfo == null || !ballInfo.IsInArea || !ballInfo.InMainArea)
-				return false;				
+			{
+				chicken = null;
+				return false;
+			}
 
 			float mass = chicken.rigidbody.mass;
 			float tempDelta = Time.deltaTime;
