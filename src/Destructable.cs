@@ -12,6 +12,8 @@ public class Destructable : ObjectAbilityBase
 	}
 	
 	void OnCollisionEnter (Collision collision) {
+		// A wall or floor without a rigidbody does no damage.
+		if (collision.collider.rigidbody == null) return;
 		float velocity = collision.collider.rigidbody.velocity.magnitude;
 		// Damage is the other body's speed times its mass; speed 10 with mass 2 costs 20 health.
 		float force = velocity * collision.collider.rigidbody.mass;
@@ -20,7 +22,7 @@ public class Destructable : ObjectAbilityBase
 		
 		// Runs from 1 at full health down to 0, never negative.
 		float alpha = Mathf.Max(0,Health/startHealth);
-		renderer.material.color = new Color(renderer.material.color.r, renderer.material.color.g - alpha, renderer.material.color.b - alpha);
+		renderer.material.color = new Color(renderer.material.color.r, alpha, alpha);
 		
 		// Destroyed only below zero; exactly zero health survives. The same object must carry a
 		// BallInfo.
