@@ -37,7 +37,7 @@ public class Level1Helper : MonoBehaviour {
 
             // While the play button is visible, the join hint hides unforced, which leaves room
             // for the play-button hint.
-            if (PlayButtonScript.IsVisible())
+            if (PlayButtonScript != null && PlayButtonScript.IsVisible())
             {
                 BottomLeftPress.GetComponent<FingerJoin>().Hide(false);
             }
