@@ -177,15 +177,15 @@ public class GoalTrigger : MonoBehaviour
             return;
         }
 
-		ScoreScript scoreTemp = squidFlick.teamScores[(int)ballInfo.Team];
+		ScoreScript scoreTemp = squidFlick.teamScores[ballInfo.Team];
 		if (scoreTemp != null)
 		{
 			// The floating score pops up 200 units above the ball and flies to that corner's score
 			// display, then is destroyed after 0.75 s.
 			GameObject scoreUi = (GameObject)Object.Instantiate(this.scoreObject, ballInfo.transform.position + Vector3.up*200.0f, transform.rotation * Quaternion.Euler(-90f, 0f, 0f));
-            scoreUi.renderer.material = TeamColours[(int)ballInfo.Team];
+            scoreUi.renderer.material = TeamColours[ballInfo.Team];
 
-			Vector3 destination = squidFlick.scores[(int)ballInfo.cornerID].transform.position;
+			Vector3 destination = squidFlick.scores[ballInfo.cornerID].transform.position;
 			scoreUi.GetComponent<ScoreAnimation>().SetDestination(destination, transform.rotation);
 			Object.Destroy(scoreUi, 0.75f);
 		}

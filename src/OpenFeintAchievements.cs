@@ -40,25 +40,25 @@ public static class OpenFeintAchievements
             switch(type)
             {
                 case AchievementType.FlickBuddy:
-                    return (long)795462;
+                    return 795462;
                 case AchievementType.FlickingSolo:
-                    return (long)795482;
+                    return 795482;
                 case AchievementType.FlickBuddies:
-                    return (long)795492;
+                    return 795492;
                 case AchievementType.Threesome:
-                    return (long)795542;
+                    return 795542;
                 case AchievementType.AwesomeFoursome:
-                    return (long)795552;
+                    return 795552;
                 case AchievementType.FlickFest:
-                    return (long)795712;
+                    return 795712;
                 case AchievementType.MeetTheFlickers:
-                    return (long)807502;
+                    return 807502;
                 case AchievementType.FingerFlickingGood:
-                    return (long)807532;
+                    return 807532;
                 case AchievementType.FlickOff:
-                    return (long)807512;
+                    return 807512;
                 case AchievementType.BaneDrain:
-                    return (long)807522;
+                    return 807522;
             }
         }
         else //if we aren't HD
@@ -66,25 +66,25 @@ public static class OpenFeintAchievements
             switch(type)
             {
                 case AchievementType.FlickBuddy:
-                    return (long)784192;
+                    return 784192;
                 case AchievementType.FlickingSolo:
-                    return (long)786352;
+                    return 786352;
                 case AchievementType.FlickBuddies:
-                    return (long)786362;
+                    return 786362;
                 case AchievementType.Threesome:
-                    return (long)786372;
+                    return 786372;
                 case AchievementType.AwesomeFoursome:
-                    return (long)786382;
+                    return 786382;
                 case AchievementType.FlickFest:
-                    return (long)786392;
+                    return 786392;
                 case AchievementType.MeetTheFlickers:
-                    return (long)807462;
+                    return 807462;
                 case AchievementType.FingerFlickingGood:
-                    return (long)807492;
+                    return 807492;
                 case AchievementType.FlickOff:
-                    return (long)807472;
+                    return 807472;
                 case AchievementType.BaneDrain:
-                    return (long)807482;
+                    return 807482;
             }
         }
         

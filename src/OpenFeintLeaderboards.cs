@@ -44,7 +44,7 @@ public static class OpenFeintLeaderboards
         if(leaderboardID.HasValue == false) { return false; }
         
         // The int score is widened to the long OpenFeint expects.
-        OpenFeint.SubmitHighScore((long)score, (long)leaderboardID);
+        OpenFeint.SubmitHighScore(score, (long)leaderboardID);
         
         return true;
     }
@@ -86,53 +86,53 @@ public static class OpenFeintLeaderboards
             switch(type)
             {
                 case LeaderboardType.ClassicLevel1:
-                    return (long)627774;
+                    return 627774;
                 case LeaderboardType.ClassicLevel2:
-                    return (long)627784;
+                    return 627784;
                 case LeaderboardType.ClassicLevel3:
-                    return (long)627794;
+                    return 627794;
                 case LeaderboardType.ClassicLevel4:
-                    return (long)627804;
+                    return 627804;
                 case LeaderboardType.ClassicLevel5:
-                    return (long)627814;
+                    return 627814;
                 case LeaderboardType.ClassicLevel6:
-                    return (long)627824;
+                    return 627824;
                 case LeaderboardType.ClassicLevel7:
-                    return (long)627834;
+                    return 627834;
                 case LeaderboardType.ClassicLevel8:
-                    return (long)627844;
+                    return 627844;
                 case LeaderboardType.ClassicLevel9:
-                    return (long)627854;
+                    return 627854;
                 case LeaderboardType.ClassicLevel10:
-                    return (long)627864;
+                    return 627864;
                 case LeaderboardType.ClassicLevel11:
-                    return (long)627874;
+                    return 627874;
                 case LeaderboardType.ClassicLevel12:
-                    return (long)627884;
+                    return 627884;
                 case LeaderboardType.TeamsLevel1:
-                    return (long)640374;
+                    return 640374;
                 case LeaderboardType.TeamsLevel2:
-                    return (long)640384;
+                    return 640384;
                 case LeaderboardType.TeamsLevel3:
-                    return (long)640394;
+                    return 640394;
                 case LeaderboardType.TeamsLevel4:
-                    return (long)640404;
+                    return 640404;
                 case LeaderboardType.TeamsLevel5:
-                    return (long)640414;
+                    return 640414;
                 case LeaderboardType.TeamsLevel6:
-                    return (long)640424;
+                    return 640424;
                 case LeaderboardType.ChallengeLevel1:
-                    return (long)640434;
+                    return 640434;
                 case LeaderboardType.ChallengeLevel2:
-                    return (long)640444;
+                    return 640444;
                 case LeaderboardType.ChallengeLevel3:
-                    return (long)640454;
+                    return 640454;
                 case LeaderboardType.ChallengeLevel4:
-                    return (long)640464;
+                    return 640464;
                 case LeaderboardType.ChallengeLevel5:
-                    return (long)640474;
+                    return 640474;
                 case LeaderboardType.ChallengeLevel6:
-                    return (long)640484;                
+                    return 640484;                
             }
         }
         else //id aren't HD
@@ -140,53 +140,53 @@ public static class OpenFeintLeaderboards
             switch(type)
             {
                 case LeaderboardType.ClassicLevel1:
-                    return (long)621814;
+                    return 621814;
                 case LeaderboardType.ClassicLevel2:
-                    return (long)621824;
+                    return 621824;
                 case LeaderboardType.ClassicLevel3:
-                    return (long)621834;
+                    return 621834;
                 case LeaderboardType.ClassicLevel4:
-                    return (long)621844;
+                    return 621844;
                 case LeaderboardType.ClassicLevel5:
-                    return (long)621854;
+                    return 621854;
                 case LeaderboardType.ClassicLevel6:
-                    return (long)621864;
+                    return 621864;
                 case LeaderboardType.ClassicLevel7:
-                    return (long)621874;
+                    return 621874;
                 case LeaderboardType.ClassicLevel8:
-                    return (long)621904;
+                    return 621904;
                 case LeaderboardType.ClassicLevel9:
-                    return (long)621914;
+                    return 621914;
                 case LeaderboardType.ClassicLevel10:
-                    return (long)621934;
+                    return 621934;
                 case LeaderboardType.ClassicLevel11:
-                    return (long)621944;
+                    return 621944;
                 case LeaderboardType.ClassicLevel12:
-                    return (long)621954;
+                    return 621954;
                 case LeaderboardType.TeamsLevel1:
-                    return (long)640224;
+                    return 640224;
                 case LeaderboardType.TeamsLevel2:
-                    return (long)640234;
+                    return 640234;
                 case LeaderboardType.TeamsLevel3:
-                    return (long)640244;
+                    return 640244;
                 case LeaderboardType.TeamsLevel4:
-                    return (long)640254;
+                    return 640254;
                 case LeaderboardType.TeamsLevel5:
-                    return (long)640264;
+                    return 640264;
                 case LeaderboardType.TeamsLevel6:
-                    return (long)640334;
+                    return 640334;
                 case LeaderboardType.ChallengeLevel1:
-                    return (long)640274;
+                    return 640274;
                 case LeaderboardType.ChallengeLevel2:
-                    return (long)640284;
+                    return 640284;
                 case LeaderboardType.ChallengeLevel3:
-                    return (long)640294;
+                    return 640294;
                 case LeaderboardType.ChallengeLevel4:
-                    return (long)640304;
+                    return 640304;
                 case LeaderboardType.ChallengeLevel5:
-                    return (long)640314;
+                    return 640314;
                 case LeaderboardType.ChallengeLevel6:
-                    return (long)640324;    
+                    return 640324;    
             }
         }
         
