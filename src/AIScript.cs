@@ -200,8 +200,8 @@ public class AIScript : MonoBehaviour
         }
 
         // A LargeGuy still within 300 units of its spawner does not trigger its ability.
-        var magitude = (lastSquid.transform.position - ballCreator.transform.position).magnitude;
-        if (magitude < 300f && lastSquid.GetComponent<BallInfo>().ballType == BallType.LargeGuy)
+        var distance = (lastSquid.transform.position - ballCreator.transform.position).magnitude;
+        if (distance < 300f && lastSquid.GetComponent<BallInfo>().ballType == BallType.LargeGuy)
         {
             return false;
         }
@@ -250,12 +250,12 @@ public class AIScript : MonoBehaviour
     /// </summary>
     private Vector3 GetRandomForce()
     {
-        var left = leftSide ? UnityEngine.Random.Range(0f, 1f) : UnityEngine.Random.Range(-1f, 0f);
-        var right = bottomSide ? UnityEngine.Random.Range(0f, 1f) : UnityEngine.Random.Range(-1f, 0f);
+        var x = leftSide ? UnityEngine.Random.Range(0f, 1f) : UnityEngine.Random.Range(-1f, 0f);
+        var z = bottomSide ? UnityEngine.Random.Range(0f, 1f) : UnityEngine.Random.Range(-1f, 0f);
 
         var forceToApply = UnityEngine.Random.Range(150000, 300000) * currentSquid.rigidbody.mass;
 
-        var toGoal = new Vector3(left, 0, right);
+        var toGoal = new Vector3(x, 0, z);
         var forceToApplyVector = forceToApply * toGoal;
         
         var magnitude = forceToApplyVector.magnitude;
@@ -281,16 +281,16 @@ public class AIScript : MonoBehaviour
             return null;
         }
 
-        var newOne = launchDirection.Value;
-        newOne.y = 0;
-        var directionMagnitude = newOne.magnitude;
+        var direction = launchDirection.Value;
+        direction.y = 0;
+        var directionMagnitude = direction.magnitude;
 
         // Force scales with distance: a 500-unit aim on mass 2 gives 500*70*2 = 70000.
         var forceToApply = directionMagnitude * 70f * currentSquid.rigidbody.mass;
         
-        newOne.Normalize();      
+        direction.Normalize();      
         
-        return (newOne * forceToApply);
+        return (direction * forceToApply);
     }
 
     private Vector3? GetLaunchDirection(BallType ballType)

@@ -100,10 +100,10 @@ public class BallCreator : MonoBehaviour
 	
 	void GetNextRandom()
 	{
-		int num = nextBallGenerator.NextBall;
+		int ballIndex = nextBallGenerator.NextBall;
 		
-		nextUnitType = ObjectsToCreate[num];
-		previousBallTypes.Add(num);
+		nextUnitType = ObjectsToCreate[ballIndex];
+		previousBallTypes.Add(ballIndex);
 	}
 	
 	public void StoppedOrAbilityFired()
@@ -338,8 +338,8 @@ public class BallCreator : MonoBehaviour
 		leftSinceAbilityActivated = 0;
 	}
 
-	internal void SplitOccured(List<GameObject> newBalls)
+	internal void SplitOccurred(List<GameObject> newBalls)
 	{
-		splitInGoalHelper.SplitOccured(newBalls);		
+		splitInGoalHelper.SplitOccurred(newBalls);		
 	}
 }

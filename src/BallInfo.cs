@@ -313,20 +313,20 @@ public class BallInfo : MonoBehaviour
 
         // Crossing the heading with up gives a flat side vector. At zero velocity this is a zero
         // vector, so both halves spawn on the parent's spot.
-        Vector3 abortmal = Vector3.Cross(normVelocity, new Vector3(0, 1, 0));
-        abortmal.y = 0;
-        abortmal.Normalize();
+        Vector3 side = Vector3.Cross(normVelocity, new Vector3(0, 1, 0));
+        side.y = 0;
+        side.Normalize();
 
         float dist = 25;
-        Vector3 norm1 = normVelocity * 4 + abortmal;
+        Vector3 norm1 = normVelocity * 4 + side;
         norm1.Normalize();
-        Vector3 norm2 = normVelocity * 4 - abortmal;
+        Vector3 norm2 = normVelocity * 4 - side;
         norm2.Normalize();
 
         Vector3[] poss = new Vector3[]
         {
-            transform.position + abortmal * dist,
-            transform.position - abortmal * dist,
+            transform.position + side * dist,
+            transform.position - side * dist,
         };
 
         Vector3[] dirs = new Vector3[]
@@ -377,7 +377,7 @@ public class BallInfo : MonoBehaviour
 
         if (BallCreator != null)
         {
-            BallCreator.SplitOccured(newObjects);
+            BallCreator.SplitOccurred(newObjects);
         }
 
         // Cleared before Destroy so OnDisable does not report LastObjectDied or LeftArea for the
@@ -603,7 +603,7 @@ public class BallInfo : MonoBehaviour
         }
     }
 
-    public void PlayAudio(bool wallHit, bool boucnerHit,float volume)
+    public void PlayAudio(bool wallHit, bool bouncerHit,float volume)
     {
         const float DELAY = 0.1f; // delay between sounds being played
 
@@ -613,7 +613,7 @@ public class BallInfo : MonoBehaviour
         {
             lastSoundPlayed = Time.time;
 
-            if (boucnerHit)
+            if (bouncerHit)
             {
                 squidFlick.PlayAudioBouncer(volume);
             }

@@ -204,10 +204,10 @@ public class GoalTrigger : MonoBehaviour
 		// The next goal is chosen before the disappear check, so a goal that hands off hides right
 		// away and can still set a reappear time.
 		CheckForNextGoal();
-		CheckForDissappear();
+		CheckForDisappear();
 	}
 
-	private void CheckForDissappear()
+	private void CheckForDisappear()
 	{
 		if (!disappearOnGoal)
 			return;

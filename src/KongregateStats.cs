@@ -8,13 +8,13 @@ public static class KongregateStats
     // unlock an achievement for a player.
     public static bool UnlockAchievement(AchievementType type)
     {
-        string kongrgateStat = GetKongregateStatName(type);
+        string kongregateStat = GetKongregateStatName(type);
         
         // Achievement types with no stat name are not sent.
-        if (kongrgateStat == null) { return false; }
+        if (kongregateStat == null) { return false; }
         
         // An unlocked achievement is sent as a stat value of 1.
-        Kongregate.SubmitStat(kongrgateStat, 1);
+        Kongregate.SubmitStat(kongregateStat, 1);
         return true;
     }
     
@@ -32,12 +32,12 @@ public static class KongregateStats
     /// </param>
     public static bool SubmitHighscore(LeaderboardType type, int score)
     {
-        string kongrgateStat = GetKongregateStatName(type);
+        string kongregateStat = GetKongregateStatName(type);
         
-        if (kongrgateStat == null) { return false; }
+        if (kongregateStat == null) { return false; }
         
         // The score goes unchanged as the stat value.
-        Kongregate.SubmitStat(kongrgateStat, score);
+        Kongregate.SubmitStat(kongregateStat, score);
         
         return true;
     }

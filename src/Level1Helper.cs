@@ -31,8 +31,8 @@ public class Level1Helper : MonoBehaviour {
             firstUpdate = false;
         }
 
-        var topLeftCorner = squidFlick.Corners[0];
-        if (bottomLeftCorner != null && bottomLeftCorner.addUser != null && topLeftCorner != null)
+        var currentBottomLeftCorner = squidFlick.Corners[0];
+        if (bottomLeftCorner != null && bottomLeftCorner.addUser != null && currentBottomLeftCorner != null)
         {
 
             // While the play button is visible, the join hint hides unforced, which leaves room

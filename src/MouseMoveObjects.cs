@@ -100,14 +100,13 @@ public class MouseMoveObjects : MonoBehaviour
                 BallInfo ballInfo = chicken.collider.GetComponent<BallInfo>();
                 if (ballInfo != null)
                 {
-                    // Hides the MaxSpeed field; the drag step is capped at 0.1 / deltaTime per
-                    // frame.
-                    const float MaxSpeed = 0.1f;
+                    // The drag step is capped at 0.1 / deltaTime per frame.
+                    const float MaxDragStep = 0.1f;
                     Vector3 delta = move - chicken.position;
-                    if (delta.magnitude * Time.deltaTime > MaxSpeed)
+                    if (delta.magnitude * Time.deltaTime > MaxDragStep)
                     {
                         delta.Normalize();
-                        delta *= MaxSpeed/Time.deltaTime;
+                        delta *= MaxDragStep/Time.deltaTime;
                     }
 
                     chicken.position += delta;

@@ -32,9 +32,9 @@ public class NewMouseMover : MonoBehaviour {
                 GameObject gameObject = hit.collider.gameObject;
                 gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 
-                AbilityActivation activateability = hit.collider.GetComponent<AbilityActivation>();
-                if (activateability != null &&
-                    activateability.ActivateAbility(false))
+                AbilityActivation abilityActivation = hit.collider.GetComponent<AbilityActivation>();
+                if (abilityActivation != null &&
+                    abilityActivation.ActivateAbility(false))
                 {
                     // A hit that activates an ability uses up the click, so nothing behind it
                     // starts a move.

@@ -34,7 +34,7 @@ public class SplitInGoalHelper {
 	    lastObjectSplit.Clear();
 	}
 
-	internal void SplitOccured(List<UnityEngine.GameObject> newBalls) {
+	internal void SplitOccurred(List<UnityEngine.GameObject> newBalls) {
 		// Previous split is dropped so only the newest balls count.
 		Reset();
 		lastObjectSplit.AddRange(newBalls);

@@ -48,25 +48,25 @@ public class Squisher
 			// Angles are folded into 0–90 so both ends of an axis count; 150° becomes 30°. Later
 			// checks overwrite earlier ones, so up beats forward beats right. If none is under 45,
 			// the previous scaleAxis stays.
-			float right_dot = Mathf.Abs(Vector3.Angle(parent.transform.right, direction.Value));
-			if(right_dot > 90)
-				right_dot = 180-right_dot;
+			float rightAngle = Mathf.Abs(Vector3.Angle(parent.transform.right, direction.Value));
+			if(rightAngle > 90)
+				rightAngle = 180-rightAngle;
 
-			if(right_dot < 45) {
+			if(rightAngle < 45) {
 				scaleAxis = 0;
 			}
 			
-			float forward_dot = Mathf.Abs(Vector3.Angle(forward, direction.Value));
-			if(forward_dot > 90)
-				forward_dot = 180-forward_dot;
-			if(forward_dot < 45) {
+			float forwardAngle = Mathf.Abs(Vector3.Angle(forward, direction.Value));
+			if(forwardAngle > 90)
+				forwardAngle = 180-forwardAngle;
+			if(forwardAngle < 45) {
 				scaleAxis = 1;
 			}
 			
-			float up_dot = Mathf.Abs(Vector3.Angle(worldUp, direction.Value));
-			if(up_dot > 90)
-				up_dot = 180-up_dot;
-			if(up_dot < 45) {
+			float upAngle = Mathf.Abs(Vector3.Angle(worldUp, direction.Value));
+			if(upAngle > 90)
+				upAngle = 180-upAngle;
+			if(upAngle < 45) {
 				scaleAxis = 2;
 			}
 			

@@ -24,8 +24,8 @@ public class TimeLimit : MonoBehaviour {
 			return;
 		}
 		
-		bool game__running = squidFlick.GameRunning;
-		if(!game__running) {
+		bool gameRunning = squidFlick.GameRunning;
+		if(!gameRunning) {
 			renderer.enabled = false;
 			return;
 		} else {
