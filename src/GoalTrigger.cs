@@ -187,7 +187,7 @@ public class GoalTrigger : MonoBehaviour
 
 			Vector3 destination = squidFlick.scores[ballInfo.cornerID].transform.position;
 			scoreUi.GetComponent<ScoreAnimation>().SetDestination(destination, transform.rotation);
-			Object.Destroy(scoreUi, 0.75f);
+			Object.Destroy(scoreUi, ScoreAnimation.endTime);
 		}
 
         // Every score display belonging to the ball's team gets the point.

@@ -72,7 +72,7 @@ public class IntroMusicScript : MonoBehaviour
 			}
 		}
 		
-		if (fadeTime.HasValue && fadeTime.HasValue)
+		if (fadeTime.HasValue)
 		{
 			if (Time.realtimeSinceStartup > fadeTime.Value)
 			{
