@@ -891,7 +891,7 @@ public class SquidFlick : MonoBehaviour
         return highest;
     }
 
-    private Vector3 GetAudioListener()
+    private Vector3 GetAudioListenerPosition()
     {
         GameObject listener = GameObject.FindGameObjectWithTag("AudioListener");
         if (listener != null)
@@ -907,14 +907,14 @@ public class SquidFlick : MonoBehaviour
         // Random.Range with integers excludes the upper bound, so the index is always valid for a
         // non-empty list.
         int index = Random.Range(0, audioClips.Count);
-        AudioHelper.PlayClipAtPoint(audioClips[index], GetAudioListener(), volume);
+        AudioHelper.PlayClipAtPoint(audioClips[index], GetAudioListenerPosition(), volume);
     }
 
     private void PlayRandomClip(List<AudioClip> audioClips)
     {
         if (ShowEndGame) { return; }
         int index = Random.Range(0, audioClips.Count);
-        AudioHelper.PlayClipAtPoint(audioClips[index], GetAudioListener());
+        AudioHelper.PlayClipAtPoint(audioClips[index], GetAudioListenerPosition());
     }
 
     private void PlayClip(AudioClip audioClip)
@@ -922,7 +922,7 @@ public class SquidFlick : MonoBehaviour
         if (ShowEndGame) { return; }
         if (PlayedThisFrame.Contains(audioClip)) { return; }
         PlayedThisFrame.Add(audioClip);
-        AudioHelper.PlayClipAtPoint(audioClip, GetAudioListener());
+        AudioHelper.PlayClipAtPoint(audioClip, GetAudioListenerPosition());
     }
 
     public void PlayAudioBounce(float volume, int team)
